@@ -55,111 +55,89 @@ internal partial class Module1
     unsafe public static extern void* EncodePointer(void* Ptr);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCP100.dll", EntryPoint="LocaleFacetIncref", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     internal static extern unsafe void LocaleFacetIncref(std.locale.facet* p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="new", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe void* @new(uint p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="_close", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern int _close(int p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="_write", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe int _write(int p0, void* p1, uint p2);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="_unlink", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe int _unlink(sbyte* p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="delete", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe void delete(void* p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="ReleaseNative", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe void ReleaseNative(void* p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="_read", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe int _read(int p0, void* p1, uint p2);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="_errno", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe int* _errno();
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="_open", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe int _open(sbyte* p0, int p1, int p2);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="__ExceptionPtrCopy", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe void __ExceptionPtrCopy(void* p0, void* p1);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCP100.dll", EntryPoint="LockitConstruct", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     internal static extern unsafe std._Lockit* LockitConstruct(std._Lockit* p0, int p1);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCP100.dll", EntryPoint="LockitDestruct", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     internal static extern unsafe void LockitDestruct(std._Lockit* p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="ExceptionCopyConstruct", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     internal static extern unsafe std.exception* ExceptionCopyConstruct(std.exception* p0, std.exception* p1);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="ExceptionDestruct", CallingConvention=System.Runtime.InteropServices.CallingConvention.ThisCall, SetLastError=true)]
     internal static extern unsafe void ExceptionDestruct(std.exception* p0);
 
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
     internal static extern unsafe void* _getFiberPtrId();
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="_amsg_exit", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern void _amsg_exit(int p0);
 
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
     internal static extern void __security_init_cookie();
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("KERNEL32.dll", EntryPoint="Sleep", CallingConvention=System.Runtime.InteropServices.CallingConvention.StdCall, SetLastError=true)]
     internal static extern void Sleep(uint p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="_cexit", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern void _cexit();
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="__FrameUnwindFilter", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
     [System.Security.SuppressUnmanagedCodeSecurityAttribute()]
-    [System.Runtime.InteropServices.DllImportAttribute("", EntryPoint="", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
-    [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged)]
+    [System.Runtime.InteropServices.DllImportAttribute("MSVCR100.dll", EntryPoint="terminate", CallingConvention=System.Runtime.InteropServices.CallingConvention.Cdecl, SetLastError=true)]
     internal static extern void terminate();
 
     unsafe internal static void BF_encrypt(uint* data, bf_key_st* key, int encrypt)
@@ -422,7 +400,7 @@ internal partial class Module1
             if (length != 0)
             {
                 uint encPartial;
-                int inOffset = (int)((nint)@in - (nint)@out);
+                nint inOffset = (nint)@in - (nint)@out;
                 do
                 {
                     remaining = remaining - 1;
@@ -1012,7 +990,7 @@ internal partial class Module1
     unsafe internal static ew* AllocateMessageHandle(ew* holder)
     {
         System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)null);
-        *(int*)holder = (int)handle.ToPointer();
+        *(nint*)holder = (nint)handle.ToPointer();
         return holder;
     }
 
@@ -1020,17 +998,17 @@ internal partial class Module1
     [System.Security.SecurityCriticalAttribute()]
     unsafe internal static void FreeMessageHandle(ew* holder)
     {
-        System.IntPtr pointer = new System.IntPtr(*(int*)holder);
+        System.IntPtr pointer = new System.IntPtr(*(nint*)holder);
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)pointer);
         handle.Free();
-        *(int*)holder = 0;
+        *(nint*)holder = 0;
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCriticalAttribute()]
     unsafe internal static ew* SetMessage(ew* holder, string message)
     {
-        System.IntPtr pointer = new System.IntPtr(*(int*)holder);
+        System.IntPtr pointer = new System.IntPtr(*(nint*)holder);
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)pointer);
         handle.Target = message;
         return holder;
@@ -1039,7 +1017,7 @@ internal partial class Module1
     [System.Security.SecuritySafeCriticalAttribute()]
     unsafe internal static string GetMessage(ew* holder)
     {
-        System.IntPtr pointer = new System.IntPtr(*(int*)holder);
+        System.IntPtr pointer = new System.IntPtr(*(nint*)holder);
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)pointer);
         return ((string)handle.Target);
     }
@@ -1240,7 +1218,7 @@ internal partial class Module1
                     }
 
                     *end = func;
-                    end = (delegate*<void>*)((nint)end + 4);
+                    end = (delegate*<void>*)((nint)end + sizeof(delegate*<void>));
                     registered = func;
                     *__ponexitbegin_e = (delegate*<void>*)EncodePointer((void*)begin);
                     *__ponexitend_e = (delegate*<void>*)EncodePointer((void*)end);
