@@ -1,3 +1,5 @@
+#pragma warning disable CS8981 // the lower-case names are the ones that Module1.cs uses
+
 [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 4204)]
 internal struct CBFCrypt
 {

@@ -76,7 +76,7 @@ public unsafe class CryptoTests
     }
 
     [Xunit.Fact]
-    public void AnEmptyKeyIsKeptAndEachFimKryptoReleasesTheContext()
+    public void AnEmptyKeyGivesZeroAndEachFimKryptoReleasesTheContext()
     {
         fixed (byte* empty = Text(""))
         {

@@ -42,6 +42,7 @@ public unsafe class ModuleTests
     [Xunit.Fact]
     public void DomainUnloadRunsTheGrownListLastFirstOnceThenDropsTheLock()
     {
+        calls.Clear();
         try
         {
             Xunit.Assert.Equal(-1, Register(null));
