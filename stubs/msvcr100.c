@@ -1,6 +1,5 @@
 /* Stand-in for MSVCR100.dll, the Microsoft C runtime, on Linux: only the functions that Module1's
    jobs call, forwarding to libc. _open takes the Windows _O_* flag values and maps them onto Linux's. */
-#include <errno.h>
 #include <fcntl.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -45,16 +44,6 @@ int _write(int fd, const void *buffer, unsigned int count)
 int _close(int fd)
 {
     return close(fd);
-}
-
-int _unlink(const char *path)
-{
-    return unlink(path);
-}
-
-int *_errno(void)
-{
-    return &errno;
 }
 
 void _cexit(void)
