@@ -1213,7 +1213,7 @@ internal partial class Module1
                             System.IntPtr fallback = System.Runtime.InteropServices.Marshal.ReAllocHGlobal(fallbackBlock, fallbackSize);
                             end = (delegate*<void>*)((nint)fallback.ToPointer() - (nint)begin + (nint)end);
                             begin = (delegate*<void>*)fallback.ToPointer();
-                            *(int*)__pexit_list_size = *(int*)__pexit_list_size + 4;
+                            *(int*)__pexit_list_size = *(int*)__pexit_list_size + 2;
                         }
                     }
 

@@ -40,6 +40,19 @@ public unsafe class ModuleTests
     }
 
     [Xunit.Fact]
+    public void AGrowthThatFailsForWantOfMemoryRecordsOnlyTheEntryItAdds()
+    {
+        // A list of nearly 2 GiB: its doubled size overflows, the reallocation fails, and the fallback adds 8 bytes.
+        uint size = 0x1FFFFE00u;
+        System.IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal((nint)size * 4);
+        delegate*<void>* begin = (delegate*<void>*)Module1.EncodePointer((void*)block);
+        delegate*<void>* end = (delegate*<void>*)Module1.EncodePointer((void*)(block + (nint)size * 4));
+        Xunit.Assert.Equal(0, Module1._atexit_helper(&First, &size, &end, &begin));
+        Xunit.Assert.Equal(0x1FFFFE02u, size);
+        System.Runtime.InteropServices.Marshal.FreeHGlobal((nint)Module1.DecodePointer((void*)begin));
+    }
+
+    [Xunit.Fact]
     public void DomainUnloadRunsTheGrownListLastFirstOnceThenDropsTheLock()
     {
         calls.Clear();
