@@ -28,11 +28,11 @@ internal static class Program
             fixed (byte* plain = text, encrypted = cipher, decrypted = back)
             {
                 System.Console.WriteLine("IniKrypto: " + Module1.IniKrypto((sbyte*)key));
-                Module1.EncryptBuffer(Module1.jf, (sbyte*)plain, (sbyte*)encrypted, text.Length);
+                Module1.EncryptBuffer(Module1.context, (sbyte*)plain, (sbyte*)encrypted, text.Length);
                 System.Console.WriteLine("cipher: " + System.Convert.ToHexString(cipher));
                 Module1.FimKrypto();
                 System.Console.WriteLine("IniKrypto: " + Module1.IniKrypto((sbyte*)key));
-                Module1.DecryptBuffer(Module1.jf, (sbyte*)encrypted, (sbyte*)decrypted, text.Length);
+                Module1.DecryptBuffer(Module1.context, (sbyte*)encrypted, (sbyte*)decrypted, text.Length);
                 System.Console.WriteLine("text: " + System.Text.Encoding.UTF8.GetString(back));
                 System.Console.WriteLine("Java_cripto_blowfish_FimKrypto: " + Module1.Java_cripto_blowfish_FimKrypto(null, null));
             }

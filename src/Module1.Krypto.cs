@@ -1,11 +1,11 @@
 internal partial class Module1
 {
-    unsafe internal static CBFCrypt* jf;
+    unsafe internal static CBFCrypt* context;
 
     // P and the S-boxes as every key schedule starts them: the hexadecimal digits of pi's fraction, generated at the first key
     internal static uint[] bf_init;
 
-    unsafe internal static void ky(CBFCrypt* crypt, sbyte* Key)
+    unsafe internal static void SetKey(CBFCrypt* crypt, sbyte* Key)
     {
         bf_key_st* key = (bf_key_st*)((nint)crypt + (nint)12);
         ulong block = 0;
@@ -67,7 +67,7 @@ internal partial class Module1
         sbyte* buffer = stackalloc sbyte[4096];
         int count = -1;
         CBFCrypt* crypt = ConstructCrypt((CBFCrypt*)@new(4204u));
-        ky(crypt, Key);
+        SetKey(crypt, Key);
         // _O_RDONLY | _O_BINARY, then _O_WRONLY | _O_BINARY: the writer follows the reader through the same file, the same length
         int reader = _open(Arq, 32768, 0);
         if (reader != -1)
@@ -100,7 +100,7 @@ internal partial class Module1
         return count;
     }
 
-    unsafe internal static void lg(std._Iterator_base12* target, std._Iterator_base12* _Right)
+    unsafe internal static void AdoptProxy(std._Iterator_base12* target, std._Iterator_base12* _Right)
     {
         *(nint*)target = *(nint*)_Right;
     }

@@ -6,21 +6,21 @@ internal partial class Module1
 
     internal static __enative_startup_state __native_startup_state;
 
-    internal static int kd;
+    internal static int referenceCount;
 
-    internal static bool ka;
+    internal static bool perProcessInitialized;
 
-    internal static bool kb;
+    internal static bool defaultDomainEntered;
 
-    internal static bool kc;
+    internal static bool nativeInitialized;
 
-    internal static bool kl;
+    internal static bool nativeInitializedHere;
 
-    internal static uint kp;
+    internal static uint __exit_list_size_m;
 
-    unsafe internal static delegate*<void>* kq;
+    unsafe internal static delegate*<void>* __onexitbegin_m;
 
-    unsafe internal static delegate*<void>* kr;
+    unsafe internal static delegate*<void>* __onexitend_m;
 
     unsafe static Module1()
     {
@@ -37,48 +37,48 @@ internal partial class Module1
     }
 
     [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool ml()
+    internal static bool IsDefaultDomain()
     {
         return System.AppDomain.CurrentDomain.IsDefaultAppDomain();
     }
 
     [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static bool mm()
+    internal static bool MayInitializeNative()
     {
         return IsSafeForManaged();
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    internal static void mp()
+    internal static void InitializePerProcessAndNative()
     {
         if (NeedsInitialization())
         {
-            if (ml() && !ka)
+            if (IsDefaultDomain() && !perProcessInitialized)
             {
                 thirdProgress = b.Progress.State.Started;
                 _initatexit_m();
-                ka = true;
+                perProcessInitialized = true;
                 thirdProgress = b.Progress.State.Completed;
             }
 
-            if (mm() && !kc)
+            if (MayInitializeNative() && !nativeInitialized)
             {
                 secondProgress = b.Progress.State.Started;
                 __native_startup_state = __enative_startup_state.__initializing;
                 __native_startup_state = __enative_startup_state.__initialized;
-                kl = true;
-                kc = true;
+                nativeInitializedHere = true;
+                nativeInitialized = true;
                 secondProgress = b.Progress.State.Completed;
             }
 
-            kb = true;
+            defaultDomainEntered = true;
         }
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static void nd(b.LanguageSupport* support)
+    unsafe internal static void InitializeLanguageSupport(b.LanguageSupport* support)
     {
-        domainFlag = ml();
+        domainFlag = IsDefaultDomain();
         firstProgress = b.Progress.State.Started;
         InitializeDefaultDomain(support);
         firstProgress = b.Progress.State.Completed;
@@ -90,12 +90,12 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static void ng()
+    unsafe internal static void UninitializePerProcessAndNative()
     {
         if (NeedsUninitialization())
         {
             ExitCallback(null);
-            kb = false;
+            defaultDomainEntered = false;
         }
     }
 
@@ -115,12 +115,12 @@ internal partial class Module1
     [System.Security.SecurityCriticalAttribute()]
     unsafe internal static void _exit_callback()
     {
-        if (kq != null)
+        if (__onexitbegin_m != null)
         {
-            RunExitList(kq, kr);
-            kq = null;
-            kr = null;
-            kp = 0u;
+            RunExitList(__onexitbegin_m, __onexitend_m);
+            __onexitbegin_m = null;
+            __onexitend_m = null;
+            __exit_list_size_m = 0u;
             TerminateLock();
         }
     }
@@ -140,13 +140,13 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static void nt(object value)
+    unsafe internal static void AllocateLockHandle(object value)
     {
         lockHandle = (void*)System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(value));
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    internal static object nu()
+    internal static object GetLockObject()
     {
         System.ValueType handle = GetLockHandle();
         if (handle == null)
@@ -158,7 +158,7 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static void nv()
+    unsafe internal static void FreeLockHandle()
     {
         System.ValueType handle = GetLockHandle();
         if (handle != null)

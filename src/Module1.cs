@@ -528,7 +528,7 @@ internal partial class Module1
     {
         *(int*)target = 0;
         *(int*)((nint)target + (nint)4) = 0;
-        lg(target, _Right);
+        AdoptProxy(target, _Right);
         return target;
     }
 
@@ -593,8 +593,8 @@ internal partial class Module1
             }
         }
 
-        jf = crypt;
-        ky(crypt, Key);
+        context = crypt;
+        SetKey(crypt, Key);
         cursor = Key;
         if (*Key != 0)
         {
@@ -611,10 +611,10 @@ internal partial class Module1
     unsafe internal static int baseFimKrypto()
     {
         CBFCrypt* crypt;
-        crypt = jf;
-        if (jf != null)
+        crypt = context;
+        if (context != null)
         {
-            DestructCrypt(jf);
+            DestructCrypt(context);
             delete((void*)crypt);
         }
 
@@ -635,10 +635,10 @@ internal partial class Module1
     unsafe internal static int Java_cripto_blowfish_FimKrypto(JNIEnv_* J_env, _jobject* @object)
     {
         CBFCrypt* crypt;
-        crypt = jf;
-        if (jf != null)
+        crypt = context;
+        if (context != null)
         {
-            DestructCrypt(jf);
+            DestructCrypt(context);
             delete((void*)crypt);
         }
 
@@ -653,10 +653,10 @@ internal partial class Module1
     unsafe internal static int FimKrypto()
     {
         CBFCrypt* crypt;
-        crypt = jf;
-        if (jf != null)
+        crypt = context;
+        if (context != null)
         {
-            DestructCrypt(jf);
+            DestructCrypt(context);
             delete((void*)crypt);
         }
 
@@ -814,7 +814,7 @@ internal partial class Module1
     unsafe internal static bool NeedsInitialization()
     {
         int result;
-        if (ml() && !ka || mm() && !kc && (int)__native_startup_state == 0)
+        if (IsDefaultDomain() && !perProcessInitialized || MayInitializeNative() && !nativeInitialized && (int)__native_startup_state == 0)
         {
             result = 1;
         }
@@ -829,7 +829,7 @@ internal partial class Module1
     [return: System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.U1)]
     unsafe internal static bool NeedsUninitialization()
     {
-        return kb;
+        return defaultDomainEntered;
     }
 
     unsafe internal static void ResetInitialized()
@@ -871,7 +871,7 @@ internal partial class Module1
     unsafe internal static void InitializeDefaultDomain(b.LanguageSupport* support)
     {
         SetMessage((ew*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        mp();
+        InitializePerProcessAndNative();
     }
 
     [System.Security.SecurityCriticalAttribute()]
@@ -892,15 +892,15 @@ internal partial class Module1
     unsafe internal static int ExitCallback(void* cookie)
     {
         _exit_callback();
-        ka = false;
-        if (kl)
+        perProcessInitialized = false;
+        if (nativeInitializedHere)
         {
             _cexit();
             __native_startup_state = (__enative_startup_state)0;
-            kl = false;
+            nativeInitializedHere = false;
         }
 
-        kc = false;
+        nativeInitialized = false;
         return 0;
     }
 
@@ -911,11 +911,11 @@ internal partial class Module1
     {
         if (initialized != 0 && System.Threading.Interlocked.Exchange(ref uninitializing, 1) == 0)
         {
-            bool lastReference = unchecked((byte)(System.Threading.Interlocked.Decrement(ref kd) == 0 ? 1 : 0)) != 0;
+            bool lastReference = unchecked((byte)(System.Threading.Interlocked.Decrement(ref referenceCount) == 0 ? 1 : 0)) != 0;
             RunAppExitCallback();
             if (unchecked((byte)(lastReference ? 1 : 0)) != 0)
             {
-                ng();
+                UninitializePerProcessAndNative();
             }
         }
     }
@@ -927,11 +927,11 @@ internal partial class Module1
     {
         try
         {
-            bool lastReference = unchecked((byte)(System.Threading.Interlocked.Decrement(ref kd) == 0 ? 1 : 0)) != 0;
+            bool lastReference = unchecked((byte)(System.Threading.Interlocked.Decrement(ref referenceCount) == 0 ? 1 : 0)) != 0;
             RunAppExitCallback();
             if (lastReference)
             {
-                ng();
+                UninitializePerProcessAndNative();
             }
         }
         catch (System.Exception ex)
@@ -968,11 +968,11 @@ internal partial class Module1
             { }
             finally
             {
-                System.Threading.Interlocked.Increment(ref kd);
+                System.Threading.Interlocked.Increment(ref referenceCount);
                 incremented = true;
             }
 
-            nd(support);
+            InitializeLanguageSupport(support);
         }
         catch (System.Exception ex)
         {
@@ -1043,7 +1043,7 @@ internal partial class Module1
     unsafe internal static void SetLockObject(object value)
     {
         lockHandle = null;
-        nt(value);
+        AllocateLockHandle(value);
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
@@ -1052,7 +1052,7 @@ internal partial class Module1
     unsafe internal static bool HasLockObject()
     {
         int result;
-        if (nu() == null)
+        if (GetLockObject() == null)
         {
             result = 0;
         }
@@ -1085,7 +1085,7 @@ internal partial class Module1
         lockCount = lockCount - 1;
         if (lockCount == 0)
         {
-            nv();
+            FreeLockHandle();
         }
     }
 
@@ -1093,14 +1093,14 @@ internal partial class Module1
     [System.Security.SecurityCriticalAttribute()]
     internal static void EnterLock()
     {
-        System.Threading.Monitor.Enter(nu());
+        System.Threading.Monitor.Enter(GetLockObject());
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCriticalAttribute()]
     internal static void ExitLock()
     {
-        System.Threading.Monitor.Exit(nu());
+        System.Threading.Monitor.Exit(GetLockObject());
     }
 
     [System.Diagnostics.DebuggerStepThrough()]
@@ -1249,9 +1249,9 @@ internal partial class Module1
         if (InitializeLock() == expected)
         {
             System.IntPtr memory = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            kq = (delegate*<void>*)EncodePointer((void*)memory);
-            kr = kq;
-            kp = 32u;
+            __onexitbegin_m = (delegate*<void>*)EncodePointer((void*)memory);
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size_m = 32u;
             result = 1;
         }
 

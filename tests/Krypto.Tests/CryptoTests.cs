@@ -29,7 +29,7 @@ public unsafe class CryptoTests
             Xunit.Assert.Equal(26, Module1.IniKrypto((sbyte*)key));
         }
 
-        bf_key_st* schedule = (bf_key_st*)((nint)Module1.jf + 12);
+        bf_key_st* schedule = (bf_key_st*)((nint)Module1.context + 12);
         Module1.BF_encrypt(block, schedule, 1);
         Xunit.Assert.Equal((0x324ED0FEu, 0xF413A203u), (block[0], block[1]));
         Module1.BF_encrypt(block, schedule, 0);
@@ -44,7 +44,7 @@ public unsafe class CryptoTests
             Xunit.Assert.Equal(16, Module1.IniKrypto((sbyte*)key));
         }
 
-        System.Runtime.InteropServices.Marshal.Copy(iv, 0, (nint)Module1.jf + 4, 8);
+        System.Runtime.InteropServices.Marshal.Copy(iv, 0, (nint)Module1.context + 4, 8);
     }
 
     // A page a terabyte from the stack: the distance from input to output needs all 64 bits.
@@ -63,11 +63,11 @@ public unsafe class CryptoTests
         fixed (byte* plain = back)
         {
             Key(iv);
-            Module1.EncryptBuffer(Module1.jf, (sbyte*)stack, (sbyte*)heap, 5);
-            Module1.EncryptBuffer(Module1.jf, (sbyte*)stack + 5, (sbyte*)heap + 5, 24);
+            Module1.EncryptBuffer(Module1.context, (sbyte*)stack, (sbyte*)heap, 5);
+            Module1.EncryptBuffer(Module1.context, (sbyte*)stack + 5, (sbyte*)heap + 5, 24);
             Module1.FimKrypto();
             Key(iv);
-            Module1.DecryptBuffer(Module1.jf, (sbyte*)heap, (sbyte*)plain, 29);
+            Module1.DecryptBuffer(Module1.context, (sbyte*)heap, (sbyte*)plain, 29);
             Module1.FimKrypto();
         }
 
@@ -106,10 +106,10 @@ public unsafe class CryptoTests
         fixed (byte* key = Text("file key"), plain = original, cipher = whole)
         {
             Module1.IniKrypto((sbyte*)key);
-            CBFCrypt* context = Module1.jf;
+            CBFCrypt* shared = Module1.context;
             Xunit.Assert.Equal(0, Krypt("file key", path, true));
-            Xunit.Assert.True(context == Module1.jf);
-            Module1.EncryptBuffer(Module1.jf, (sbyte*)plain, (sbyte*)cipher, original.Length);
+            Xunit.Assert.True(shared == Module1.context);
+            Module1.EncryptBuffer(Module1.context, (sbyte*)plain, (sbyte*)cipher, original.Length);
             Module1.FimKrypto();
         }
 
