@@ -24,7 +24,7 @@ internal partial class Module1
 
     unsafe static Module1()
     {
-        b.LanguageSupport support;
+        CrtImplementationDetails.LanguageSupport support;
         ConstructLanguageSupport(&support);
         try
         {
@@ -55,20 +55,20 @@ internal partial class Module1
         {
             if (IsDefaultDomain() && !perProcessInitialized)
             {
-                thirdProgress = b.Progress.State.Started;
+                thirdProgress = CrtImplementationDetails.Progress.State.Started;
                 _initatexit_m();
                 perProcessInitialized = true;
-                thirdProgress = b.Progress.State.Completed;
+                thirdProgress = CrtImplementationDetails.Progress.State.Completed;
             }
 
             if (MayInitializeNative() && !nativeInitialized)
             {
-                secondProgress = b.Progress.State.Started;
+                secondProgress = CrtImplementationDetails.Progress.State.Started;
                 __native_startup_state = __enative_startup_state.__initializing;
                 __native_startup_state = __enative_startup_state.__initialized;
                 nativeInitializedHere = true;
                 nativeInitialized = true;
-                secondProgress = b.Progress.State.Completed;
+                secondProgress = CrtImplementationDetails.Progress.State.Completed;
             }
 
             defaultDomainEntered = true;
@@ -76,15 +76,15 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static void InitializeLanguageSupport(b.LanguageSupport* support)
+    unsafe internal static void InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
         domainFlag = IsDefaultDomain();
-        firstProgress = b.Progress.State.Started;
+        firstProgress = CrtImplementationDetails.Progress.State.Started;
         InitializeDefaultDomain(support);
-        firstProgress = b.Progress.State.Completed;
-        fourthProgress = b.Progress.State.Started;
+        firstProgress = CrtImplementationDetails.Progress.State.Completed;
+        fourthProgress = CrtImplementationDetails.Progress.State.Started;
         _initatexit_app_domain();
-        fourthProgress = b.Progress.State.Completed;
+        fourthProgress = CrtImplementationDetails.Progress.State.Completed;
         initialized = 1;
         RegisterUnloadEvents(support);
     }

@@ -4,22 +4,22 @@ internal partial class Module1
     internal static int uninitializing;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
-    internal static b.Progress.State firstProgress;
+    internal static CrtImplementationDetails.Progress.State firstProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
     internal static bool domainFlag;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
-    internal static b.Progress.State secondProgress;
+    internal static CrtImplementationDetails.Progress.State secondProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
     internal static int initialized;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
-    internal static b.Progress.State thirdProgress;
+    internal static CrtImplementationDetails.Progress.State thirdProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
-    internal static b.Progress.State fourthProgress;
+    internal static CrtImplementationDetails.Progress.State fourthProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
     internal static uint __exit_list_size_app_domain;
@@ -777,22 +777,22 @@ internal partial class Module1
 
     internal static void ThrowNestedModuleLoadException(System.Exception innerException, System.Exception nestedException)
     {
-        throw new b.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
+        throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage)
     {
-        throw new b.ModuleLoadException(errorMessage);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage);
     }
 
     internal static void ThrowModuleLoadException(string errorMessage, System.Exception innerException)
     {
-        throw new b.ModuleLoadException(errorMessage, innerException);
+        throw new CrtImplementationDetails.ModuleLoadException(errorMessage, innerException);
     }
 
     internal static void RegisterUninitializer(System.EventHandler handler)
     {
-        b.ModuleUninitializer._ModuleUninitializer.AddHandler((System.EventHandler)handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler((System.EventHandler)handler);
     }
 
     [System.Security.SecuritySafeCriticalAttribute()]
@@ -849,36 +849,36 @@ internal partial class Module1
 
     unsafe internal static void ResetThirdProgress()
     {
-        thirdProgress = (b.Progress.State)0;
+        thirdProgress = (CrtImplementationDetails.Progress.State)0;
     }
 
     unsafe internal static void ResetSecondProgress()
     {
-        secondProgress = (b.Progress.State)0;
+        secondProgress = (CrtImplementationDetails.Progress.State)0;
     }
 
     unsafe internal static void ResetFourthProgress()
     {
-        fourthProgress = (b.Progress.State)0;
+        fourthProgress = (CrtImplementationDetails.Progress.State)0;
     }
 
     unsafe internal static void ResetFirstProgress()
     {
-        firstProgress = (b.Progress.State)0;
+        firstProgress = (CrtImplementationDetails.Progress.State)0;
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static void InitializeDefaultDomain(b.LanguageSupport* support)
+    unsafe internal static void InitializeDefaultDomain(CrtImplementationDetails.LanguageSupport* support)
     {
-        SetMessage((ew*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetMessage((MessageHolder*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializePerProcessAndNative();
     }
 
     [System.Security.SecurityCriticalAttribute()]
     [System.Diagnostics.DebuggerStepThrough()]
-    unsafe internal static void RegisterUnloadEvents(b.LanguageSupport* support)
+    unsafe internal static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* support)
     {
-        SetMessage((ew*)support, "The C++ module failed to load during registration for the unload events.\n");
+        SetMessage((MessageHolder*)support, "The C++ module failed to load during registration for the unload events.\n");
         RegisterUninitializer(new System.EventHandler(DomainUnload));
     }
 
@@ -923,7 +923,7 @@ internal partial class Module1
     [System.Runtime.ConstrainedExecution.ReliabilityContractAttribute(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Security.SecurityCriticalAttribute()]
     [System.Diagnostics.DebuggerStepThrough()]
-    unsafe internal static void CleanupAfterFailure(b.LanguageSupport* support, System.Exception innerException)
+    unsafe internal static void CleanupAfterFailure(CrtImplementationDetails.LanguageSupport* support, System.Exception innerException)
     {
         try
         {
@@ -941,28 +941,28 @@ internal partial class Module1
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static b.LanguageSupport* ConstructLanguageSupport(b.LanguageSupport* support)
+    unsafe internal static CrtImplementationDetails.LanguageSupport* ConstructLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
-        AllocateMessageHandle((ew*)support);
+        AllocateMessageHandle((MessageHolder*)support);
         return support;
     }
 
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static void DestructLanguageSupport(b.LanguageSupport* support)
+    unsafe internal static void DestructLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
-        FreeMessageHandle((ew*)support);
+        FreeMessageHandle((MessageHolder*)support);
     }
 
     [System.Runtime.ConstrainedExecution.ReliabilityContractAttribute(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
     [System.Security.SecurityCriticalAttribute()]
     [System.Diagnostics.DebuggerStepThrough()]
-    unsafe internal static void InitializeModule(b.LanguageSupport* support)
+    unsafe internal static void InitializeModule(CrtImplementationDetails.LanguageSupport* support)
     {
         bool incremented = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            SetMessage((ew*)support, "The C++ module failed to load.\n");
+            SetMessage((MessageHolder*)support, "The C++ module failed to load.\n");
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             try
             { }
@@ -981,13 +981,13 @@ internal partial class Module1
                 CleanupAfterFailure(support, ex);
             }
 
-            ThrowModuleLoadException(GetMessage((ew*)support), ex);
+            ThrowModuleLoadException(GetMessage((MessageHolder*)support), ex);
         }
     }
 
     [System.Security.SecuritySafeCriticalAttribute()]
     [System.Diagnostics.DebuggerStepThrough()]
-    unsafe internal static ew* AllocateMessageHandle(ew* holder)
+    unsafe internal static MessageHolder* AllocateMessageHandle(MessageHolder* holder)
     {
         System.IntPtr handle = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc((object)null);
         *(nint*)holder = (nint)handle.ToPointer();
@@ -996,7 +996,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static void FreeMessageHandle(ew* holder)
+    unsafe internal static void FreeMessageHandle(MessageHolder* holder)
     {
         System.IntPtr pointer = new System.IntPtr(*(nint*)holder);
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)pointer);
@@ -1006,7 +1006,7 @@ internal partial class Module1
 
     [System.Diagnostics.DebuggerStepThrough()]
     [System.Security.SecurityCriticalAttribute()]
-    unsafe internal static ew* SetMessage(ew* holder, string message)
+    unsafe internal static MessageHolder* SetMessage(MessageHolder* holder, string message)
     {
         System.IntPtr pointer = new System.IntPtr(*(nint*)holder);
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)pointer);
@@ -1015,7 +1015,7 @@ internal partial class Module1
     }
 
     [System.Security.SecuritySafeCriticalAttribute()]
-    unsafe internal static string GetMessage(ew* holder)
+    unsafe internal static string GetMessage(MessageHolder* holder)
     {
         System.IntPtr pointer = new System.IntPtr(*(nint*)holder);
         System.Runtime.InteropServices.GCHandle handle = ((System.Runtime.InteropServices.GCHandle)pointer);
@@ -1276,7 +1276,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough()]
     internal static System.ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [System.Security.SecurityCriticalAttribute()]

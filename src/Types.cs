@@ -16,7 +16,7 @@ internal struct MD5Context
 }
 
 [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
-internal struct ew
+internal struct MessageHolder
 {
 }
 
@@ -47,7 +47,7 @@ internal enum __enative_startup_state
     __initialized
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 8)]
     internal struct LanguageSupport

@@ -33,7 +33,7 @@ public unsafe class ModuleTests
     {
         Xunit.Assert.Equal(1, Module1.initialized);
         Xunit.Assert.Equal(
-            new[] { b.Progress.State.Completed, b.Progress.State.Completed, b.Progress.State.Completed, b.Progress.State.Completed },
+            System.Linq.Enumerable.Repeat(CrtImplementationDetails.Progress.State.Completed, 4),
             new[] { Module1.firstProgress, Module1.secondProgress, Module1.thirdProgress, Module1.fourthProgress });
         Xunit.Assert.False(Module1.NeedsInitialization());
         Xunit.Assert.True(Module1.NeedsUninitialization());
@@ -76,7 +76,7 @@ public unsafe class ModuleTests
         finally
         {
             // Start the module again, as a new load would, for the tests that follow.
-            b.LanguageSupport support;
+            CrtImplementationDetails.LanguageSupport support;
             Module1.ResetUninitializing();
             Module1.ConstructLanguageSupport(&support);
             Module1.InitializeModule(&support);
