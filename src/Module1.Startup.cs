@@ -55,20 +55,20 @@ internal partial class Module1
         {
             if (IsDefaultDomain() && !perProcessInitialized)
             {
-                thirdProgress = CrtImplementationDetails.Progress.State.Started;
+                perProcessProgress = CrtImplementationDetails.Progress.State.Started;
                 _initatexit_m();
                 perProcessInitialized = true;
-                thirdProgress = CrtImplementationDetails.Progress.State.Completed;
+                perProcessProgress = CrtImplementationDetails.Progress.State.Completed;
             }
 
             if (MayInitializeNative() && !nativeInitialized)
             {
-                secondProgress = CrtImplementationDetails.Progress.State.Started;
+                nativeProgress = CrtImplementationDetails.Progress.State.Started;
                 __native_startup_state = __enative_startup_state.__initializing;
                 __native_startup_state = __enative_startup_state.__initialized;
                 nativeInitializedHere = true;
                 nativeInitialized = true;
-                secondProgress = CrtImplementationDetails.Progress.State.Completed;
+                nativeProgress = CrtImplementationDetails.Progress.State.Completed;
             }
 
             defaultDomainEntered = true;
@@ -79,12 +79,12 @@ internal partial class Module1
     unsafe internal static void InitializeLanguageSupport(CrtImplementationDetails.LanguageSupport* support)
     {
         domainFlag = IsDefaultDomain();
-        firstProgress = CrtImplementationDetails.Progress.State.Started;
+        defaultDomainProgress = CrtImplementationDetails.Progress.State.Started;
         InitializeDefaultDomain(support);
-        firstProgress = CrtImplementationDetails.Progress.State.Completed;
-        fourthProgress = CrtImplementationDetails.Progress.State.Started;
+        defaultDomainProgress = CrtImplementationDetails.Progress.State.Completed;
+        perAppDomainProgress = CrtImplementationDetails.Progress.State.Started;
         _initatexit_app_domain();
-        fourthProgress = CrtImplementationDetails.Progress.State.Completed;
+        perAppDomainProgress = CrtImplementationDetails.Progress.State.Completed;
         initialized = 1;
         RegisterUnloadEvents(support);
     }

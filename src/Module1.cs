@@ -4,22 +4,22 @@ internal partial class Module1
     internal static int uninitializing;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
-    internal static CrtImplementationDetails.Progress.State firstProgress;
+    internal static CrtImplementationDetails.Progress.State defaultDomainProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
     internal static bool domainFlag;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
-    internal static CrtImplementationDetails.Progress.State secondProgress;
+    internal static CrtImplementationDetails.Progress.State nativeProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
     internal static int initialized;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
-    internal static CrtImplementationDetails.Progress.State thirdProgress;
+    internal static CrtImplementationDetails.Progress.State perProcessProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
-    internal static CrtImplementationDetails.Progress.State fourthProgress;
+    internal static CrtImplementationDetails.Progress.State perAppDomainProgress;
 
     [System.Runtime.CompilerServices.FixedAddressValueTypeAttribute()]
     internal static uint __exit_list_size_app_domain;
@@ -847,24 +847,24 @@ internal partial class Module1
         domainFlag = false;
     }
 
-    unsafe internal static void ResetThirdProgress()
+    unsafe internal static void ResetPerProcessProgress()
     {
-        thirdProgress = (CrtImplementationDetails.Progress.State)0;
+        perProcessProgress = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
-    unsafe internal static void ResetSecondProgress()
+    unsafe internal static void ResetNativeProgress()
     {
-        secondProgress = (CrtImplementationDetails.Progress.State)0;
+        nativeProgress = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
-    unsafe internal static void ResetFourthProgress()
+    unsafe internal static void ResetPerAppDomainProgress()
     {
-        fourthProgress = (CrtImplementationDetails.Progress.State)0;
+        perAppDomainProgress = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
-    unsafe internal static void ResetFirstProgress()
+    unsafe internal static void ResetDefaultDomainProgress()
     {
-        firstProgress = (CrtImplementationDetails.Progress.State)0;
+        defaultDomainProgress = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     [System.Security.SecurityCriticalAttribute()]

@@ -34,7 +34,7 @@ public unsafe class ModuleTests
         Xunit.Assert.Equal(1, Module1.initialized);
         Xunit.Assert.Equal(
             System.Linq.Enumerable.Repeat(CrtImplementationDetails.Progress.State.Completed, 4),
-            new[] { Module1.firstProgress, Module1.secondProgress, Module1.thirdProgress, Module1.fourthProgress });
+            new[] { Module1.defaultDomainProgress, Module1.nativeProgress, Module1.perProcessProgress, Module1.perAppDomainProgress });
         Xunit.Assert.False(Module1.NeedsInitialization());
         Xunit.Assert.True(Module1.NeedsUninitialization());
     }
