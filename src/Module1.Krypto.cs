@@ -7,11 +7,11 @@ internal partial class Module1
 
     unsafe internal static void SetKey(CBFCrypt* crypt, sbyte* Key)
     {
-        bf_key_st* key = (bf_key_st*)((nint)crypt + (nint)12);
+        bf_key_st* key = (bf_key_st*)((nint)crypt + 12);
         ulong block = 0;
         int length = 0;
         *(int*)crypt = 0;
-        *(long*)((nint)crypt + (nint)4) = 0;
+        *(long*)((nint)crypt + 4) = 0;
         while (length < 72 && *(sbyte*)((nint)Key + length) != 0)
         {
             length = length + 1;
@@ -43,7 +43,7 @@ internal partial class Module1
             bf_init = table;
         }
 
-        new System.Span<uint>(bf_init).CopyTo(new System.Span<uint>((void*)key, 1042));
+        new System.Span<uint>(bf_init).CopyTo(new System.Span<uint>(key, 1042));
         for (int i = 0; i < 18 && length != 0; i = i + 1)
         {
             uint word = 0;
@@ -75,7 +75,7 @@ internal partial class Module1
             int writer = _open(Arq, 32769, 0);
             if (writer != -1)
             {
-                count = _read(reader, (void*)buffer, 4096u);
+                count = _read(reader, buffer, 4096u);
                 while (count > 0)
                 {
                     if (mode == 1)
@@ -87,7 +87,7 @@ internal partial class Module1
                         DecryptBuffer(crypt, buffer, buffer, count);
                     }
 
-                    count = _write(writer, (void*)buffer, (uint)count) == count ? _read(reader, (void*)buffer, 4096u) : -1;
+                    count = _write(writer, buffer, (uint)count) == count ? _read(reader, buffer, 4096u) : -1;
                 }
 
                 _close(writer);

@@ -128,8 +128,8 @@ internal partial class Module1
     [System.Security.SecurityCriticalAttribute()]
     unsafe internal static void RunExitList(delegate*<void>* encodedBegin, delegate*<void>* encodedEnd)
     {
-        delegate*<void>* begin = (delegate*<void>*)DecodePointer((void*)encodedBegin);
-        delegate*<void>* end = (delegate*<void>*)DecodePointer((void*)encodedEnd);
+        delegate*<void>* begin = (delegate*<void>*)DecodePointer(encodedBegin);
+        delegate*<void>* end = (delegate*<void>*)DecodePointer(encodedEnd);
         while (end > begin)
         {
             end = end - 1;

@@ -792,7 +792,7 @@ internal partial class Module1
 
     internal static void RegisterUninitializer(System.EventHandler handler)
     {
-        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler((System.EventHandler)handler);
+        CrtImplementationDetails.ModuleUninitializer._ModuleUninitializer.AddHandler(handler);
     }
 
     [System.Security.SecuritySafeCriticalAttribute()]
@@ -814,7 +814,7 @@ internal partial class Module1
     unsafe internal static bool NeedsInitialization()
     {
         int result;
-        if (IsDefaultDomain() && !perProcessInitialized || MayInitializeNative() && !nativeInitialized && (int)__native_startup_state == 0)
+        if (IsDefaultDomain() && !perProcessInitialized || MayInitializeNative() && !nativeInitialized && __native_startup_state == __enative_startup_state.__uninitialized)
         {
             result = 1;
         }
@@ -896,7 +896,7 @@ internal partial class Module1
         if (nativeInitializedHere)
         {
             _cexit();
-            __native_startup_state = (__enative_startup_state)0;
+            __native_startup_state = __enative_startup_state.__uninitialized;
             nativeInitializedHere = false;
         }
 
@@ -911,7 +911,7 @@ internal partial class Module1
     {
         if (initialized != 0 && System.Threading.Interlocked.Exchange(ref uninitializing, 1) == 0)
         {
-            bool lastReference = unchecked((byte)(System.Threading.Interlocked.Decrement(ref referenceCount) == 0 ? 1 : 0)) != 0;
+            bool lastReference = System.Threading.Interlocked.Decrement(ref referenceCount) == 0;
             RunAppExitCallback();
             if (unchecked((byte)(lastReference ? 1 : 0)) != 0)
             {
@@ -927,7 +927,7 @@ internal partial class Module1
     {
         try
         {
-            bool lastReference = unchecked((byte)(System.Threading.Interlocked.Decrement(ref referenceCount) == 0 ? 1 : 0)) != 0;
+            bool lastReference = System.Threading.Interlocked.Decrement(ref referenceCount) == 0;
             RunAppExitCallback();
             if (lastReference)
             {

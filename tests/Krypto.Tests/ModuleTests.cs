@@ -49,7 +49,7 @@ public unsafe class ModuleTests
         delegate*<void>* end = (delegate*<void>*)Module1.EncodePointer((void*)(block + (nint)size * 4));
         Xunit.Assert.Equal(0, Module1._atexit_helper(&First, &size, &end, &begin));
         Xunit.Assert.Equal(0x1FFFFE02u, size);
-        System.Runtime.InteropServices.Marshal.FreeHGlobal((nint)Module1.DecodePointer((void*)begin));
+        System.Runtime.InteropServices.Marshal.FreeHGlobal((nint)Module1.DecodePointer(begin));
     }
 
     [Xunit.Fact]
